@@ -20,7 +20,7 @@ def nvarchar(value):
 def column(values):
     first = next((v for v in values if v is not None), '')
     if isinstance(first, (int, float)):
-        kind, form = (b'\x26', '<q') if isinstance(first, int) else (b'\x6D', '<d')
+        kind, form = (b'\x26', '<q') if float not in map(type, values) else (b'\x6D', '<d')
         return kind + b'\x08', lambda v: b'\0' if v is None else b'\x08' + struct.pack(form, v)
     return b'\xE7\x40\x1F\x09\x04\xD0\x00\x34', nvarchar
 

@@ -50,7 +50,7 @@ namespace Proclaim.cs
             }
 
             MySqlConnection conn = new MySqlConnection(ConfigurationManager.ConnectionStrings[connectionName].ConnectionString);
-            if (conn.State.ToString() == "Open")
+            if (conn.State == ConnectionState.Open)
             {
                 conn.Close();
             }
